@@ -36,8 +36,7 @@ public static class Scenes
         Engine.Add<LineRenderer>(tower);
         Transform turret = Engine.Create("Turret", tower.transform, new Vector3(0, 1, 0)).transform;
         Transform muzzle = Engine.Create("Muzzle", turret, new Vector3(0, 0, 1)).transform;
-        Set(Engine.Add<T>(tower), stats);
-        Set(tower.transform.GetComponent<T>(), ("_spawnPos", muzzle), ("_rotateTransform", turret), (audioField, Engine.Add<AudioSource>(tower)));
+        Set(Set(Engine.Add<T>(tower), stats), ("_spawnPos", muzzle), ("_rotateTransform", turret), (audioField, Engine.Add<AudioSource>(tower)));
         return tower;
     }
 
