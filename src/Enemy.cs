@@ -21,6 +21,7 @@ public class Enemy : MonoBehaviour
     private Vector3 targetPos;
     private int i;
     private float lerpSpeed = 0.3f;
+    private bool dead;
 
 
 
@@ -144,9 +145,11 @@ public class Enemy : MonoBehaviour
 
     void KillEnemy()
     {
-        if (Health <= minHealth)
+        if (Health <= minHealth && !dead)
         {
-            // Each kill lowers the shared alive count that the wave state machine waits on.
+            // Each kill lowers the shared alive count that the wave state machine waits on, once,
+            // even when more hits land before the deferred Destroy.
+            dead = true;
             WaveSpawnManager.enemiesAliveCount--;
             Destroy(gameObject);
         }

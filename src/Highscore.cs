@@ -6,7 +6,7 @@ public class Highscore : MonoBehaviour
 
     private void Awake()
     {
-        // The static event keeps this handler after a scene reload unless it is removed.
+        // The static event outlives this object, so OnDestroy removes the handler again.
         WaveSpawnManager.WaveChanged += ChangeHighScore;
 
         // If no saved value exists, the stored best starts at 0.
@@ -24,12 +24,19 @@ public class Highscore : MonoBehaviour
 
     void SetHighscore()
     {
-        // Written only on application quit, so a crash loses any best reached in this run.
+        // Written on application quit and when the scene is left, so a crash loses any best
+        // reached in this run.
         PlayerPrefs.SetInt("Highscore", newHighscore);
     }
 
     void OnApplicationQuit()
     {
+        SetHighscore();
+    }
+
+    void OnDestroy()
+    {
+        WaveSpawnManager.WaveChanged -= ChangeHighScore;
         SetHighscore();
     }
 }

@@ -12,15 +12,19 @@ public class NextWaveScript : MonoBehaviour
 
     private void Awake()
     {
-        // The static event outlives this object, which is why the handler checks itself before
-        // starting a coroutine.
+        // The static event outlives this object, so OnDestroy removes the handler again.
         WaveSpawnManager.WaveChanged += WaveSpawnManager_WaveChanged;
+    }
+
+    private void OnDestroy()
+    {
+        WaveSpawnManager.WaveChanged -= WaveSpawnManager_WaveChanged;
     }
 
     private void WaveSpawnManager_WaveChanged()
     {
         // Unity's overloaded equality makes a destroyed component compare equal to null, so a
-        // stale subscription after a reload does nothing.
+        // call on a destroyed handler does nothing.
         if(this != null)
         {
             StartCoroutine(NextWaveAnimation(animator));

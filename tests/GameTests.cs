@@ -198,16 +198,20 @@ public class GameTests
     }
 
     [Fact]
-    public void Highscore_KeepsTheBestWave_OnQuit()
+    public void Highscore_KeepsTheBestWave_OnQuitAndOnGameOver()
     {
-        foreach (var (saved, kept) in new[] { (0, 1), (5, 5) })
+        foreach (var (saved, kept, gameOver) in new[] { (0, 1, false), (5, 5, false), (0, 1, true) })
         {
+            Load("MainMenu");
             PlayerPrefs.SetInt("Highscore", saved);
             Load("MainScene");
             Player.Do("press StartWaveButton");
-            Player.Do("quit");
+            if (gameOver) GameManager.Instance.Health = 0;
+            else Player.Do("quit");
+            Engine.Frame();
             Assert.Equal(kept, PlayerPrefs.GetInt("Highscore", -1));
         }
+        Assert.Equal("MainMenu", Engine.Scene);
     }
 
     [Fact]
@@ -252,6 +256,7 @@ public class GameTests
         Enemy enemy = Enemies.First();
         int alive = WaveSpawnManager.enemiesAliveCount;
         enemy.Health = 0;
+        enemy.Health = -10;
         Engine.Frame();
         Assert.True(enemy == null);
         Assert.Equal(alive - 1, WaveSpawnManager.enemiesAliveCount);
