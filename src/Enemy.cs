@@ -133,7 +133,8 @@ public class Enemy : MonoBehaviour
 
     void DestroyEnemy()
     {
-        if(GameManager.Instance != null)
+        // A killed enemy was counted already, even when it reaches the end before its Destroy.
+        if(GameManager.Instance != null && !dead)
         {
             WaveSpawnManager.enemiesAliveCount--;
             // The base loses the enemy's remaining health, so a half-damaged enemy costs half as

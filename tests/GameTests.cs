@@ -260,5 +260,14 @@ public class GameTests
         Engine.Frame();
         Assert.True(enemy == null);
         Assert.Equal(alive - 1, WaveSpawnManager.enemiesAliveCount);
+        // A kill in the frame before the enemy reaches the last waypoint counts once too.
+        RunUntil(() => Enemies.Any(), 2);
+        enemy = Enemies.First();
+        Vector3 end = Find<Transform>("WaveTargetPoints").GetComponentsInChildren<Transform>().Last().position;
+        RunUntil(() => Vector3.Distance(enemy.transform.position, end) is > 0 and < 0.1f, 20);
+        alive = WaveSpawnManager.enemiesAliveCount;
+        enemy.Health = 0;
+        Engine.Frame();
+        Assert.Equal(alive - 1, WaveSpawnManager.enemiesAliveCount);
     }
 }
