@@ -92,7 +92,7 @@ public class WaveSpawnManager : MonoBehaviour
     }
     #endregion
 
-    // Changes to public static void to use here in NextWaveUI.
+    // Changes to public static void to use here in NextWaveScript.
     public static void ChangeGameState(GameState state)
     {
         currentState = state;
