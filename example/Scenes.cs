@@ -20,7 +20,7 @@ public static class Scenes
         enemy = Engine.Prefab("Enemy");
         Engine.SetLayer(enemy, "Enemy");
         Engine.Add<Collider>(enemy);
-        Slider slider = Engine.Add<Slider>(Engine.Create("HealthBar", enemy.transform, new Vector3(0, 1, 0)));
+        Slider slider = Engine.Add<Slider>(Engine.Create("HealthBar", enemy.transform, Vector3.up));
         Set(Engine.Add<Enemy>(enemy), ("maxHealth", 50), ("minHealth", 0), ("health", 50), ("enemySpeed", 4f), ("slider", slider));
         lightTower = Tower<LightTower>("LightTower", "_shootAudio", ("_damage", 10), ("_fireRate", 0.5f), ("_towerRange", 8f), ("_amountOfGoldToAdd", 1));
         laserTower = Tower<LaserTower>("LaserTower", "_towerAudio", ("_damage", 2), ("_fireRate", 0.1f), ("_towerRange", 10f), ("goldAmountToAdd", 1));
@@ -34,7 +34,7 @@ public static class Scenes
     {
         GameObject tower = Engine.Prefab(name);
         Engine.Add<LineRenderer>(tower);
-        Transform turret = Engine.Create("Turret", tower.transform, new Vector3(0, 1, 0)).transform;
+        Transform turret = Engine.Create("Turret", tower.transform, Vector3.up).transform;
         Transform muzzle = Engine.Create("Muzzle", turret, new Vector3(0, 0, 1)).transform;
         Set(Set(Engine.Add<T>(tower), stats), ("_spawnPos", muzzle), ("_rotateTransform", turret), (audioField, Engine.Add<AudioSource>(tower)));
         return tower;
